@@ -536,6 +536,14 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public static readonly string STR_SEGMENT = "[segment ";
 
+    internal static readonly int INT_ZERO = 0;
+
+    internal static readonly int INT_ONE = 1;
+
+    internal static readonly int INT_STRING_COMPARISON_EQUAL = 0;
+
+    internal static readonly string STR_EMPTY = "";
+
     internal static readonly int CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL = ISDModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL;
 
     internal static readonly int CODE_TRE_NITF_METADATA_MODEL = ISDModelCnst.CODE_TRE_NITF_METADATA_MODEL;
@@ -550,9 +558,13 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
     internal static readonly string NITF20_SS_FIELD_SID = "SID";
 
+    internal static readonly string NITF20_LS_FIELD_LSCLAS = "LSCLAS";
+
+    internal static readonly string NITF_SS_FIELD_SSCLAS = "SSCLAS";
+
     internal static readonly string NITF21_DES_FIELD_DESID = "DESID";
 
-    internal static readonly string NITF21_DES_FIELD_DECLAS = "DECLAS";
+    internal static readonly string NITF21_DES_FIELD_DECLAS = "DESCLAS";
 
     internal static readonly string NITF21_GS_FIELD_SID = "SID";
 

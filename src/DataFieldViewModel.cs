@@ -16,6 +16,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
       protected string m_fieldDescription = "Description not available.";
 
       protected string m_fieldValue = "";
+
+      private string m_matchText;
       #endregion
 
       #region Protected Attributes
@@ -268,6 +270,21 @@ namespace ESRI.SensorModel.CSM.ViewModel
             return m_isUnprocessedDataStream;
          }
          private set {}
+      }
+
+      /// <summary>
+      /// The search text last applied to this field by the query commands; the view highlights it.
+      /// </summary>
+      public string MatchText
+      {
+         get
+         {
+            return m_matchText;
+         }
+         set
+         {
+            m_matchText = value;
+         }
       }
 
       public int MaxFieldSize

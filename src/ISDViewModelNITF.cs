@@ -1741,6 +1741,12 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         {
                             // The index -1 is ignored for the header, which is a single segment.
                             m_NITFFileHeaderMetadata.SecurityClassification = GetDataSegmentField(-1, lNITFISDModel, ISDViewModelCnst.KEY_CSM_NITF_METADATA_NITF_FILE_HEADER, ISDViewModelCnst.NITF_FILE_HEADER_FIELD_FSCLAS);
+                            // The file header's fields are the ones given an XML element.
+                            foreach (NITFDataFieldViewModel lHeaderField in m_NITFFileHeaderMetadata.NITFDataFieldViewModels)
+                            {
+                                lHeaderField.XmlNodeBegin = ISDViewModelCnst.STR_DISP_XML_NITF_FILE_HEADER_FIELD_BEGIN;
+                                lHeaderField.XmlNodeEnd = ISDViewModelCnst.XML_NITF_FILE_HEADER_FIELD_END;
+                            }
 
                             //clean-up
                             if (lOverflowTREViewModels != null)

@@ -426,7 +426,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                             // the same segment in the model.
                                             aNITFStdDataSegmentVM.SegmentIndex = j;
                                             aNITFStdDataSegmentVM.SecurityClassification = GetDataSegmentField(j, aISDModelNITF,
-                                                ISDViewModelCnst.KEY_CSM_NITF_METADATA_LABEL_SEGMENT, ISDViewModelCnst.NITF20_LS_FIELD_LID);
+                                                ISDViewModelCnst.KEY_CSM_NITF_METADATA_LABEL_SEGMENT, ISDViewModelCnst.NITF20_LS_FIELD_LSCLAS);
 
                                             // From here the list owns the view model, so the local
                                             // is nulled to keep the end-of-iteration cleanup from
@@ -601,7 +601,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                             // segment.
                                             aNITFStdDataSegmentVM.SegmentIndex = j;
                                             aNITFStdDataSegmentVM.SecurityClassification = GetDataSegmentField(j, aISDModelNITF,
-                                                ISDViewModelCnst.KEY_CSM_NITF_METADATA_SYMBOL_SEGMENT, ISDViewModelCnst.NITF20_SS_FIELD_SID);
+                                                ISDViewModelCnst.KEY_CSM_NITF_METADATA_SYMBOL_SEGMENT, ISDViewModelCnst.NITF_SS_FIELD_SSCLAS);
 
                                             // Ownership moves to the list, so the local reference
                                             // is cleared next.

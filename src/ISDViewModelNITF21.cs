@@ -110,7 +110,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
         // Method from the abstract parent ISDViewModelNITF class, applied to work with the specific implementation.
         protected override String GetDESSecurityClassificationFieldKey()
         {
-            // For this version the DES field key used for security classification is the DECLAS
+            // For this version the DES field key used for security classification is the DESCLAS
             // field.
             return ISDViewModelCnst.NITF21_DES_FIELD_DECLAS;
         }
@@ -335,7 +335,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                 {
                                     // Standard TREs are optional; when there are none the TRE list
                                     // passed to the segment view model stays null.
-                                    if ((bProcessed = segmentNITFMetadataModelStdDataSegment.GetAllNITFMetadataModelTREs(out segmentNITFMetadataModelTREs)) && segmentNITFMetadataModelTREs != null && segmentNITFMetadataModelTREs.Count > 0)
+                                    if ((bProcessed = segmentNITFMetadataModelStdDataSegment.GetAllNITFMetadataModelTREs(ref segmentNITFMetadataModelTREs)) && segmentNITFMetadataModelTREs != null && segmentNITFMetadataModelTREs.Count > 0)
                                     {
                                         if ((bProcessed = ((segmentStdNITFMetadataModelTREsVMs = new List<TREViewModel>()) != null)))
                                         {
@@ -343,13 +343,13 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         }
                                     }
 
-                                    // The same out variable is reused for overflow TREs, so it is
+                                    // The same ref variable is reused for overflow TREs, so it is
                                     // cleared between the two reads.
                                     segmentNITFMetadataModelTREs = null;
 
                                     if (bProcessed)
                                     {
-                                        if ((bProcessed = segmentNITFMetadataModelStdDataSegment.GetAllNITFMetadataModelOverflowTREs(out segmentNITFMetadataModelTREs)) && segmentNITFMetadataModelTREs != null && segmentNITFMetadataModelTREs.Count > 0)
+                                        if ((bProcessed = segmentNITFMetadataModelStdDataSegment.GetAllNITFMetadataModelOverflowTREs(ref segmentNITFMetadataModelTREs)) && segmentNITFMetadataModelTREs != null && segmentNITFMetadataModelTREs.Count > 0)
                                         {
                                             if ((bProcessed = ((segmentOverflowNITFMetadataModelTREsVMs = new List<TREViewModel>()) != null)))
                                             {
@@ -379,9 +379,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                             {
                                                 graphicSegmentVM.DataSegmentID = GetVersionSpecificID(segmentIndx, isdModelNITF, ISDViewModelCnst.KEY_CSM_NITF_METADATA_GRAPHIC_SEGMENT);
                                                 graphicSegmentVM.SegmentIndex = segmentIndx;
-                                                // The security classification is read with the SID
-                                                // field key, the same field used for DataSegmentID.
-                                                graphicSegmentVM.SecurityClassification = GetDataSegmentField(segmentIndx, isdModelNITF, ISDViewModelCnst.KEY_CSM_NITF_METADATA_GRAPHIC_SEGMENT, ISDViewModelCnst.NITF21_GS_FIELD_SID);
+                                                // The security classification is read from the
+                                                // SSCLAS field.
+                                                graphicSegmentVM.SecurityClassification = GetDataSegmentField(segmentIndx, isdModelNITF, ISDViewModelCnst.KEY_CSM_NITF_METADATA_GRAPHIC_SEGMENT, ISDViewModelCnst.NITF_SS_FIELD_SSCLAS);
 
                                                 m_GraphicSegmentsMetadata.Add(graphicSegmentVM);
 

@@ -11,6 +11,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
         private String m_fieldType = ISDViewModelCnst.NITF_FIELD_TYPE_UNKNOWN;
 
+        private bool[] m_isMatch;
+
         // Default constructor
         private NITFDataFieldViewModel() : base()
         {
@@ -110,6 +112,13 @@ namespace ESRI.SensorModel.CSM.ViewModel
         {
             get { return m_fieldType; }
             private set { }
+        }
+
+        // Property to get/set the last search result: element 0 for the tag, element 1 for the value.
+        public bool[] IsMatch
+        {
+            get { return m_isMatch; }
+            set { m_isMatch = value; }
         }
 
         // Property to get serialized XML string representation.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 
-using ESRI.SensorModel.CSM.Common;
-using ESRI.SensorModel.CSM.Utilities;
 
 namespace ESRI.SensorModel.CSM.ViewModel
 {

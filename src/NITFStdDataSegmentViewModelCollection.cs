@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using ESRI.SensorModel.CSM.Utilities;
 
 namespace ESRI.SensorModel.CSM.ViewModel
 {

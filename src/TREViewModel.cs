@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 
-using ESRI.SensorModel.CSM.Common;
-using ESRI.SensorModel.CSM.Utilities;
 
 namespace ESRI.SensorModel.CSM.ViewModel
 {
@@ -90,6 +88,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
         #region DataFields
 
         private bool m_isGenericTRE;
+        private bool m_isMatch;
         private bool m_TREViewModelCleaned = false;
 
         private int m_treIndex;
@@ -148,6 +147,11 @@ namespace ESRI.SensorModel.CSM.ViewModel
         {
             get { return m_isGenericTRE; }
             private set { }
+        }
+        public bool IsMatch
+        {
+            get { return this.m_isMatch; }
+            set { this.m_isMatch = value; }
         }
         public string Name
         {

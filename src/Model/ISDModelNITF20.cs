@@ -1,0 +1,168 @@
+namespace ESRI.SensorModel.CSM.Model
+{
+    /// <summary>
+    /// A NITF 2.0 file: the field tables of MIL-STD-2500A, with its symbol and label segments.
+    /// </summary>
+    public sealed class ISDModelNITF20 : ISDModelNITF
+    {
+        // The security fields of every subheader, e.g. FSCLAS ... FSDWNG (and FSDEVT for a
+        // downgrade event, 999998) for the file header.
+        private static string[] Security(string aPrefix, string aName)
+        {
+            return new string[]
+            {
+                aPrefix + "CLAS|1|" + aName + " Security Classification",
+                aPrefix + "CODE|40|" + aName + " Codewords|*",
+                aPrefix + "CTLH|40|" + aName + " Control and Handling|*",
+                aPrefix + "REL|40|" + aName + " Releasing Instructions|*",
+                aPrefix + "CAUT|20|" + aName + " Classification Authority|*",
+                aPrefix + "CTLN|20|" + aName + " Security Control Number|*",
+                aPrefix + "DWNG|6|" + aName + " Security Downgrade|*",
+                "IF " + aPrefix + "DWNG=999998", aPrefix + "DEVT|40|" + aName + " Downgrading Event", "END"
+            };
+        }
+
+        private static readonly string[] s_fileHeader = Table(
+            "FHDR|4|File Type", "FVER|5|File Version", "CLEVEL|2|Compliance Level", "STYPE|4|System Type",
+            "OSTAID|10|Originating Station ID", "FDT|14|File Date and Time", "FTITLE|80|File Title|*",
+            Security("FS", "File"),
+            "FSCOP|5|File Copy Number", "FSCPYS|5|File Number of Copies", "ENCRYP|1|Encryption",
+            "ONAME|27|Originator's Name|*", "OPHONE|18|Originator's Phone Number|*",
+            "FL|12|File Length", "HL|6|NITF File Header Length",
+            "NUMI|3|Number of Image Segments",
+            "LOOP NUMI", "LISH|6|Length of Image Subheader", "LI|10|Length of Image Segment", "END",
+            "NUMS|3|Number of Symbol Segments",
+            "LOOP NUMS", "LSSH|4|Length of Symbol Subheader", "LS|6|Length of Symbol Segment", "END",
+            "NUML|3|Number of Label Segments",
+            "LOOP NUML", "LLSH|4|Length of Label Subheader", "LL|3|Length of Label Segment", "END",
+            "NUMT|3|Number of Text Segments",
+            "LOOP NUMT", "LTSH|4|Length of Text Segment Subheader", "LT|5|Length of Text Segment", "END",
+            "NUMDES|3|Number of Data Extension Segments",
+            "LOOP NUMDES", "LDSH|4|Length of Data Extension Segment Subheader", "LD|9|Length of Data Extension Segment", "END",
+            "NUMRES|3|Number of Reserved Extension Segments",
+            "LOOP NUMRES", "LRESH|4|Length of Reserved Extension Segment Subheader", "LRE|7|Length of Reserved Extension Segment", "END",
+            "UDHDL|5|User Defined Header Data Length",
+            "IF UDHDL>0", "UDHOFL|3|User Defined Header Overflow", "UDHD|=UDHDL-3|User Defined Header Data", "END",
+            "XHDL|5|Extended Header Data Length",
+            "IF XHDL>0", "XHDLOFL|3|Extended Header Data Overflow", "XHD|=XHDL-3|Extended Header Data", "END");
+
+        private static readonly string[] s_imageSubheader = Table(
+            "IM|2|File Part Type", "IID|10|Image ID", "IDATIM|14|Image Date and Time",
+            "TGTID|17|Target ID|*", "ITITLE|80|Image Title|*",
+            Security("IS", "Image"),
+            "ENCRYP|1|Encryption", "ISORCE|42|Image Source|*", "NROWS|8|Number of Significant Rows in Image",
+            "NCOLS|8|Number of Significant Columns in Image", "PVTYPE|3|Pixel Value Type", "IREP|8|Image Representation",
+            "ICAT|8|Image Category", "ABPP|2|Actual Bits-Per-Pixel Per Band", "PJUST|1|Pixel Justification",
+            "ICORDS|1|Image Coordinate System",
+            "IF ICORDS!=N", "IGEOLO|60|Image Geographic Location", "END",
+            "NICOM|1|Number of Image Comments",
+            "LOOP NICOM", "ICOM|80|Image Comment|*", "END",
+            "IC|2|Image Compression",
+            "IF IC!=NC,NM", "COMRAT|4|Compression Rate Code", "END",
+            "NBANDS|1|Number of Bands",
+            "LOOP NBANDS",
+            "IREPBAND|2|Band Representation|*", "ISUBCAT|6|Band Subcategory|*", "IFC|1|Band Image Filter Condition",
+            "IMFLT|3|Band Standard Image Filter Code|*", "NLUTS|1|Number of LUTs for the Image Band",
+            "IF NLUTS>0", "NELUT|5|Number of LUT Entries for the Image Band", "END",
+            "LOOP NLUTS", "LUTD|=NELUT|Image Band LUT Data|B", "END",
+            "END",
+            "ISYNC|1|Image Sync Code", "IMODE|1|Image Mode", "NBPR|4|Number of Blocks Per Row",
+            "NBPC|4|Number of Blocks Per Column", "NPPBH|4|Number of Pixels Per Block Horizontal",
+            "NPPBV|4|Number of Pixels Per Block Vertical", "NBPP|2|Number of Bits Per Pixel Per Band",
+            "IDLVL|3|Image Display Level", "IALVL|3|Image Attachment Level", "ILOC|10|Image Location",
+            "IMAG|4|Image Magnification",
+            "UDIDL|5|User Defined Image Data Length",
+            "IF UDIDL>0", "UDOFL|3|User Defined Overflow", "UDID|=UDIDL-3|User Defined Image Data", "END",
+            "IXSHDL|5|Image Extended Subheader Data Length",
+            "IF IXSHDL>0", "IXSOFL|3|Image Extended Subheader Overflow", "IXSHD|=IXSHDL-3|Image Extended Subheader Data", "END");
+
+        private static readonly string[] s_symbolSubheader = Table(
+            "SY|2|File Part Type", "SID|10|Symbol ID", "SNAME|20|Symbol Name|*",
+            Security("SS", "Symbol"),
+            "ENCRYP|1|Encryption", "STYPE|1|Symbol Type", "NLIPS|4|Number of Lines Per Symbol",
+            "NPIXPL|4|Number of Pixels Per Line", "NWDTH|4|Line Width", "NBPP|1|Number of Bits Per Pixel",
+            "SDLVL|3|Display Level", "SALVL|3|Symbol Attachment Level", "SLOC|10|Symbol Location",
+            "SLOC2|10|Second Symbol Location", "SCOLOR|1|Symbol Color", "SNUM|6|Symbol Number",
+            "SROT|3|Symbol Rotation", "NELUT|3|Number of LUT Entries",
+            "IF NELUT>0", "DLUT|=NELUT*3|Symbol Look-up Table|B", "END",
+            "SXSHDL|5|Extended Subheader Data Length",
+            "IF SXSHDL>0", "SXSOFL|3|Extended Subheader Overflow", "SXSHD|=SXSHDL-3|Extended Subheader Data", "END");
+
+        private static readonly string[] s_labelSubheader = Table(
+            "LA|2|File Part Type", "LID|10|Label ID",
+            Security("LS", "Label"),
+            "ENCRYP|1|Encryption", "LFS|1|Label Font Style", "LCW|2|Label Cell Width", "LCH|2|Label Cell Height",
+            "LDLVL|3|Display Level", "LALVL|3|Label Attachment Level", "LLOC|10|Label Location",
+            "LTC|3|Label Text Color|B", "LBC|3|Label Background Color|B",
+            "LXSHDL|5|Extended Subheader Data Length",
+            "IF LXSHDL>0", "LXSOFL|3|Extended Subheader Overflow", "LXSHD|=LXSHDL-3|Extended Subheader Data", "END");
+
+        private static readonly string[] s_textSubheader = Table(
+            "TE|2|File Part Type", "TEXTID|10|Text ID", "TXTDT|14|Text Date and Time", "TXTITL|80|Text Title|*",
+            Security("TS", "Text"),
+            "ENCRYP|1|Encryption", "TXTFMT|3|Text Format",
+            "TXSHDL|5|Extended Subheader Data Length",
+            "IF TXSHDL>0", "TXSOFL|3|Extended Subheader Overflow", "TXSHD|=TXSHDL-3|Extended Subheader Data", "END");
+
+        private static readonly string[] s_dataExtensionSubheader = Table(
+            "DE|2|File Part Type", "DESTAG|25|Unique DES Type Identifier", "DESVER|2|Version of the Data Definition",
+            Security("DES", "Data Extension"),
+            "IF DESTAG=Registered Extensions,Controlled Extensions",
+            "DESOFLW|6|Overflowed Header Type", "DESITEM|3|Data Item Overflowed", "END",
+            "DESSHL|4|DES User-defined Subheader Length",
+            "IF DESSHL>0", "DESSHF|=DESSHL|DES User-defined Subheader Fields", "END");
+
+        private static readonly string[] s_reservedExtensionSubheader = Table(
+            "RE|2|File Part Type", "RESTAG|25|Unique RES Type Identifier", "RESVER|2|Version of the Data Definition",
+            Security("RES", "Reserved Extension"),
+            "RESSHL|4|RES User-defined Subheader Length",
+            "IF RESSHL>0", "RESSHF|=RESSHL|RES User-defined Subheader Fields", "END");
+
+        private static readonly SegmentKind[] s_segmentKinds =
+        {
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataImageSegment(), ISDModelCnst.StrNITFHeaderImageSegment(), "NUMI", "LISH", "LI", s_imageSubheader, "ISCLAS"),
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataSymbolSegment(), ISDModelCnst.StrNITFHeaderSymbolSegment(), "NUMS", "LSSH", "LS", s_symbolSubheader, "SSCLAS"),
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataLabelSegment(), ISDModelCnst.StrNITFHeaderLabelSegment(), "NUML", "LLSH", "LL", s_labelSubheader, "LSCLAS"),
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataTextSegment(), ISDModelCnst.StrNITFHeaderTextSegment(), "NUMT", "LTSH", "LT", s_textSubheader, "TSCLAS"),
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataDataExtensionSegment(), ISDModelCnst.StrNITFHeaderDataExtensionSegment(), "NUMDES", "LDSH", "LD", s_dataExtensionSubheader, "DESCLAS"),
+            new SegmentKind(ISDModelCnst.StrKeyCSMNITFMetadataReservedExtensionSegment(), ISDModelCnst.StrNITFHeaderReservedExtensionSegment(), "NUMRES", "LRESH", "LRE", s_reservedExtensionSubheader, "RESCLAS")
+        };
+
+        /// <exception cref="System.FormatException">Thrown when the file is not a well-formed NITF 2.0 file.</exception>
+        internal ISDModelNITF20(string aFqFileName)
+            : base(aFqFileName)
+        {
+        }
+
+        protected override string[] GetFileHeaderTable()
+        {
+            return s_fileHeader;
+        }
+
+        protected override SegmentKind[] GetSegmentKinds()
+        {
+            return s_segmentKinds;
+        }
+
+        protected override string GetImageIdentifierTag()
+        {
+            return "IID";
+        }
+
+        protected override bool IsTREOverflowDES(NITFMetadataModel aDES)
+        {
+            string tag = aDES.GetMetadataValue("DESTAG");
+            return tag != null && (tag.Trim() == "Registered Extensions" || tag.Trim() == "Controlled Extensions");
+        }
+
+        public override int GetNITFVersionNumber()
+        {
+            return ISDModelCnst.IntNITFVersionNumber20();
+        }
+
+        public override string GetFileTypeAndVersion()
+        {
+            return ISDModelCnst.StrNITFHeaderIDNITF20();
+        }
+    }
+}
