@@ -88,6 +88,40 @@ namespace ESRI.SensorModel.CSM.Model
 
         #region version tables and identifiers
 
+        // The image bands (NBANDS, or XBANDS when NBANDS is 0) with their look-up tables.
+        protected static readonly string[] s_imageBands =
+        {
+            "LOOP XBANDS,NBANDS",
+            "IREPBAND|2|Band Representation|*", "ISUBCAT|6|Band Subcategory|*", "IFC|1|Band Image Filter Condition",
+            "IMFLT|3|Band Standard Image Filter Code|*", "NLUTS|1|Number of LUTs for the Image Band",
+            "IF NLUTS>0", "NELUT|5|Number of LUT Entries for the Image Band", "END",
+            "LOOP NLUTS", "LUTD|=NELUT|Image Band LUT Data|B", "END",
+            "END"
+        };
+
+        // The image fields from ISYNC to IMAG.
+        protected static readonly string[] s_imageLayout =
+        {
+            "ISYNC|1|Image Sync Code", "IMODE|1|Image Mode", "NBPR|4|Number of Blocks Per Row",
+            "NBPC|4|Number of Blocks Per Column", "NPPBH|4|Number of Pixels Per Block Horizontal",
+            "NPPBV|4|Number of Pixels Per Block Vertical", "NBPP|2|Number of Bits Per Pixel Per Band",
+            "IDLVL|3|Image Display Level", "IALVL|3|Image Attachment Level", "ILOC|10|Image Location",
+            "IMAG|4|Image Magnification"
+        };
+
+        /// <summary>
+        /// An extension holding TREs: its length field and, when that is not 0, its overflow field
+        /// and its data.
+        /// </summary>
+        protected static string[] Extension(string aLengthTag, string aOverflowTag, string aDataTag, string aName)
+        {
+            return new string[]
+            {
+                aLengthTag + "|5|" + aName + " Length", "IF " + aLengthTag + ">0", aOverflowTag + "|3|" + aName + " Overflow",
+                aDataTag + "|=" + aLengthTag + "-3|" + aName, "END"
+            };
+        }
+
         /// <summary>
         /// Joins table entries and blocks of entries into one table.
         /// </summary>

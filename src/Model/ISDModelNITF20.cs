@@ -41,10 +41,8 @@ namespace ESRI.SensorModel.CSM.Model
             "LOOP NUMDES", "LDSH|4|Length of Data Extension Segment Subheader", "LD|9|Length of Data Extension Segment", "END",
             "NUMRES|3|Number of Reserved Extension Segments",
             "LOOP NUMRES", "LRESH|4|Length of Reserved Extension Segment Subheader", "LRE|7|Length of Reserved Extension Segment", "END",
-            "UDHDL|5|User Defined Header Data Length",
-            "IF UDHDL>0", "UDHOFL|3|User Defined Header Overflow", "UDHD|=UDHDL-3|User Defined Header Data", "END",
-            "XHDL|5|Extended Header Data Length",
-            "IF XHDL>0", "XHDLOFL|3|Extended Header Data Overflow", "XHD|=XHDL-3|Extended Header Data", "END");
+            Extension("UDHDL", "UDHOFL", "UDHD", "User Defined Header Data"),
+            Extension("XHDL", "XHDLOFL", "XHD", "Extended Header Data"));
 
         private static readonly string[] s_imageSubheader = Table(
             "IM|2|File Part Type", "IID|10|Image ID", "IDATIM|14|Image Date and Time",
@@ -60,21 +58,10 @@ namespace ESRI.SensorModel.CSM.Model
             "IC|2|Image Compression",
             "IF IC!=NC,NM", "COMRAT|4|Compression Rate Code", "END",
             "NBANDS|1|Number of Bands",
-            "LOOP NBANDS",
-            "IREPBAND|2|Band Representation|*", "ISUBCAT|6|Band Subcategory|*", "IFC|1|Band Image Filter Condition",
-            "IMFLT|3|Band Standard Image Filter Code|*", "NLUTS|1|Number of LUTs for the Image Band",
-            "IF NLUTS>0", "NELUT|5|Number of LUT Entries for the Image Band", "END",
-            "LOOP NLUTS", "LUTD|=NELUT|Image Band LUT Data|B", "END",
-            "END",
-            "ISYNC|1|Image Sync Code", "IMODE|1|Image Mode", "NBPR|4|Number of Blocks Per Row",
-            "NBPC|4|Number of Blocks Per Column", "NPPBH|4|Number of Pixels Per Block Horizontal",
-            "NPPBV|4|Number of Pixels Per Block Vertical", "NBPP|2|Number of Bits Per Pixel Per Band",
-            "IDLVL|3|Image Display Level", "IALVL|3|Image Attachment Level", "ILOC|10|Image Location",
-            "IMAG|4|Image Magnification",
-            "UDIDL|5|User Defined Image Data Length",
-            "IF UDIDL>0", "UDOFL|3|User Defined Overflow", "UDID|=UDIDL-3|User Defined Image Data", "END",
-            "IXSHDL|5|Image Extended Subheader Data Length",
-            "IF IXSHDL>0", "IXSOFL|3|Image Extended Subheader Overflow", "IXSHD|=IXSHDL-3|Image Extended Subheader Data", "END");
+            s_imageBands,
+            s_imageLayout,
+            Extension("UDIDL", "UDOFL", "UDID", "User Defined Image Data"),
+            Extension("IXSHDL", "IXSOFL", "IXSHD", "Image Extended Subheader Data"));
 
         private static readonly string[] s_symbolSubheader = Table(
             "SY|2|File Part Type", "SID|10|Symbol ID", "SNAME|20|Symbol Name|*",
@@ -85,8 +72,7 @@ namespace ESRI.SensorModel.CSM.Model
             "SLOC2|10|Second Symbol Location", "SCOLOR|1|Symbol Color", "SNUM|6|Symbol Number",
             "SROT|3|Symbol Rotation", "NELUT|3|Number of LUT Entries",
             "IF NELUT>0", "DLUT|=NELUT*3|Symbol Look-up Table|B", "END",
-            "SXSHDL|5|Extended Subheader Data Length",
-            "IF SXSHDL>0", "SXSOFL|3|Extended Subheader Overflow", "SXSHD|=SXSHDL-3|Extended Subheader Data", "END");
+            Extension("SXSHDL", "SXSOFL", "SXSHD", "Extended Subheader Data"));
 
         private static readonly string[] s_labelSubheader = Table(
             "LA|2|File Part Type", "LID|10|Label ID",
@@ -94,15 +80,13 @@ namespace ESRI.SensorModel.CSM.Model
             "ENCRYP|1|Encryption", "LFS|1|Label Font Style", "LCW|2|Label Cell Width", "LCH|2|Label Cell Height",
             "LDLVL|3|Display Level", "LALVL|3|Label Attachment Level", "LLOC|10|Label Location",
             "LTC|3|Label Text Color|B", "LBC|3|Label Background Color|B",
-            "LXSHDL|5|Extended Subheader Data Length",
-            "IF LXSHDL>0", "LXSOFL|3|Extended Subheader Overflow", "LXSHD|=LXSHDL-3|Extended Subheader Data", "END");
+            Extension("LXSHDL", "LXSOFL", "LXSHD", "Extended Subheader Data"));
 
         private static readonly string[] s_textSubheader = Table(
             "TE|2|File Part Type", "TEXTID|10|Text ID", "TXTDT|14|Text Date and Time", "TXTITL|80|Text Title|*",
             Security("TS", "Text"),
             "ENCRYP|1|Encryption", "TXTFMT|3|Text Format",
-            "TXSHDL|5|Extended Subheader Data Length",
-            "IF TXSHDL>0", "TXSOFL|3|Extended Subheader Overflow", "TXSHD|=TXSHDL-3|Extended Subheader Data", "END");
+            Extension("TXSHDL", "TXSOFL", "TXSHD", "Extended Subheader Data"));
 
         private static readonly string[] s_dataExtensionSubheader = Table(
             "DE|2|File Part Type", "DESTAG|25|Unique DES Type Identifier", "DESVER|2|Version of the Data Definition",

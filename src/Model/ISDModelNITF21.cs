@@ -47,10 +47,8 @@ namespace ESRI.SensorModel.CSM.Model
             "LOOP NUMDES", "LDSH|4|Length of Data Extension Segment Subheader", "LD|9|Length of Data Extension Segment", "END",
             "NUMRES|3|Number of Reserved Extension Segments",
             "LOOP NUMRES", "LRESH|4|Length of Reserved Extension Segment Subheader", "LRE|7|Length of Reserved Extension Segment", "END",
-            "UDHDL|5|User Defined Header Data Length",
-            "IF UDHDL>0", "UDHOFL|3|User Defined Header Overflow", "UDHD|=UDHDL-3|User Defined Header Data", "END",
-            "XHDL|5|Extended Header Data Length",
-            "IF XHDL>0", "XHDLOFL|3|Extended Header Data Overflow", "XHD|=XHDL-3|Extended Header Data", "END");
+            Extension("UDHDL", "UDHOFL", "UDHD", "User Defined Header Data"),
+            Extension("XHDL", "XHDLOFL", "XHD", "Extended Header Data"));
 
         private static readonly string[] s_imageSubheader = Table(
             "IM|2|File Part Type", "IID1|10|Image Identifier 1", "IDATIM|14|Image Date and Time",
@@ -67,21 +65,10 @@ namespace ESRI.SensorModel.CSM.Model
             "IF IC!=NC,NM", "COMRAT|4|Compression Rate Code", "END",
             "NBANDS|1|Number of Bands",
             "IF NBANDS=0", "XBANDS|5|Number of Multispectral Bands", "END",
-            "LOOP XBANDS,NBANDS",
-            "IREPBAND|2|Band Representation|*", "ISUBCAT|6|Band Subcategory|*", "IFC|1|Band Image Filter Condition",
-            "IMFLT|3|Band Standard Image Filter Code|*", "NLUTS|1|Number of LUTs for the Image Band",
-            "IF NLUTS>0", "NELUT|5|Number of LUT Entries for the Image Band", "END",
-            "LOOP NLUTS", "LUTD|=NELUT|Image Band LUT Data|B", "END",
-            "END",
-            "ISYNC|1|Image Sync Code", "IMODE|1|Image Mode", "NBPR|4|Number of Blocks Per Row",
-            "NBPC|4|Number of Blocks Per Column", "NPPBH|4|Number of Pixels Per Block Horizontal",
-            "NPPBV|4|Number of Pixels Per Block Vertical", "NBPP|2|Number of Bits Per Pixel Per Band",
-            "IDLVL|3|Image Display Level", "IALVL|3|Image Attachment Level", "ILOC|10|Image Location",
-            "IMAG|4|Image Magnification",
-            "UDIDL|5|User Defined Image Data Length",
-            "IF UDIDL>0", "UDOFL|3|User Defined Overflow", "UDID|=UDIDL-3|User Defined Image Data", "END",
-            "IXSHDL|5|Image Extended Subheader Data Length",
-            "IF IXSHDL>0", "IXSOFL|3|Image Extended Subheader Overflow", "IXSHD|=IXSHDL-3|Image Extended Subheader Data", "END");
+            s_imageBands,
+            s_imageLayout,
+            Extension("UDIDL", "UDOFL", "UDID", "User Defined Image Data"),
+            Extension("IXSHDL", "IXSOFL", "IXSHD", "Image Extended Subheader Data"));
 
         private static readonly string[] s_graphicSubheader = Table(
             "SY|2|File Part Type", "SID|10|Graphic Identifier", "SNAME|20|Graphic Name|*",
@@ -90,16 +77,14 @@ namespace ESRI.SensorModel.CSM.Model
             "SDLVL|3|Graphic Display Level", "SALVL|3|Graphic Attachment Level", "SLOC|10|Graphic Location",
             "SBND1|10|First Graphic Bound Location", "SCOLOR|1|Graphic Color", "SBND2|10|Second Graphic Bound Location",
             "SRES2|2|Reserved for Future Use",
-            "SXSHDL|5|Graphic Extended Subheader Data Length",
-            "IF SXSHDL>0", "SXSOFL|3|Graphic Extended Subheader Overflow", "SXSHD|=SXSHDL-3|Graphic Extended Subheader Data", "END");
+            Extension("SXSHDL", "SXSOFL", "SXSHD", "Graphic Extended Subheader Data"));
 
         private static readonly string[] s_textSubheader = Table(
             "TE|2|File Part Type", "TEXTID|7|Text Identifier", "TXTALVL|3|Text Attachment Level",
             "TXTDT|14|Text Date and Time", "TXTITL|80|Text Title|*",
             Security("TS", "Text"),
             "ENCRYP|1|Encryption", "TXTFMT|3|Text Format",
-            "TXSHDL|5|Text Extended Subheader Data Length",
-            "IF TXSHDL>0", "TXSOFL|3|Text Extended Subheader Overflow", "TXSHD|=TXSHDL-3|Text Extended Subheader Data", "END");
+            Extension("TXSHDL", "TXSOFL", "TXSHD", "Text Extended Subheader Data"));
 
         private static readonly string[] s_dataExtensionSubheader = Table(
             "DE|2|File Part Type", "DESID|25|Unique DES Type Identifier", "DESVER|2|Version of the Data Definition",

@@ -62,12 +62,18 @@ namespace ViewModel.Tests
         [Fact]
         public void GivesNullForAFileThatIsNotNITFOrIsMissingOrTruncated()
         {
+            byte[] nitf = File.ReadAllBytes(TestData.PathOf("nitf21.ntf"));
             string truncated = Path.Combine(Path.GetTempPath(), "truncated.ntf");
-            File.WriteAllBytes(truncated, File.ReadAllBytes(TestData.PathOf("nitf21.ntf")).Take(2000).ToArray());
+            File.WriteAllBytes(truncated, nitf.Take(2000).ToArray());
+            // TESTBB's length (CEL) runs past the end of its extension field.
+            string badTRE = Path.Combine(Path.GetTempPath(), "bad_tre.ntf");
+            string text = System.Text.Encoding.Latin1.GetString(nitf);
+            File.WriteAllBytes(badTRE, System.Text.Encoding.Latin1.GetBytes(text.Replace("TESTBB00014", "TESTBB09999")));
 
             Assert.Null(m_source.LoadISD(TestData.PathOf("not_nitf.txt")));
             Assert.Null(m_source.LoadISD(TestData.PathOf("missing.ntf")));
             Assert.Null(m_source.LoadISD(truncated));
+            Assert.Null(m_source.LoadISD(badTRE));
             Assert.Equal(0, m_source.Count);
         }
 
