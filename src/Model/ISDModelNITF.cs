@@ -175,7 +175,7 @@ namespace ESRI.SensorModel.CSM.Model
             foreach (SegmentKind kind in GetSegmentKinds())
             {
                 List<NITFMetadataModelStdDataSegment> segments = new List<NITFMetadataModelStdDataSegment>();
-                int count = (m_fileHeader.GetMetadataValue(kind.CountTag) != null) ? (int)Number(m_fileHeader, kind.CountTag) : 0;
+                long count = Number(m_fileHeader, kind.CountTag);
                 for (int i = 1; i <= count; i++)
                 {
                     long subheaderLength = Number(m_fileHeader, kind.SubheaderLengthTag + "[" + i + "]");

@@ -37,6 +37,23 @@ namespace ESRI.SensorModel.CSM.Model
         /// </summary>
         protected abstract Csm.Isd GetIsd(int aImageSegmentIdx);
 
+        // Each plugin with each of its models that can be built from the image segment.
+        private List<KeyValuePair<Csm.Plugin, string>> GetConstructibleModels(Csm.Isd aIsd)
+        {
+            List<KeyValuePair<Csm.Plugin, string>> models = new List<KeyValuePair<Csm.Plugin, string>>();
+            foreach (Csm.Plugin plugin in Csm.Plugin.GetList())
+            {
+                foreach (string modelName in plugin.ModelNames)
+                {
+                    if (plugin.CanModelBeConstructedFromISD(modelName, aIsd))
+                    {
+                        models.Add(new KeyValuePair<Csm.Plugin, string>(plugin, modelName));
+                    }
+                }
+            }
+            return models;
+        }
+
         /// <summary>
         /// Lists, for every plugin model that can be built from the image segment, the plugin's
         /// library file name and the model name. False for an invalid index.
@@ -47,17 +64,10 @@ namespace ESRI.SensorModel.CSM.Model
             {
                 return false;
             }
-            Csm.Isd isd = GetIsd(aImageSegmentIdx);
-            foreach (Csm.Plugin plugin in Csm.Plugin.GetList())
+            foreach (KeyValuePair<Csm.Plugin, string> model in GetConstructibleModels(GetIsd(aImageSegmentIdx)))
             {
-                foreach (string modelName in plugin.ModelNames)
-                {
-                    if (plugin.CanModelBeConstructedFromISD(modelName, isd))
-                    {
-                        aPluginDLLNames.Add(Path.GetFileName(plugin.GetType().Assembly.Location));
-                        aSensorModels.Add(modelName);
-                    }
-                }
+                aPluginDLLNames.Add(Path.GetFileName(model.Key.GetType().Assembly.Location));
+                aSensorModels.Add(model.Value);
             }
             return true;
         }
@@ -70,15 +80,10 @@ namespace ESRI.SensorModel.CSM.Model
             if (aImageSegmentIdx >= 0 && aImageSegmentIdx < GetNumOfImageSegments())
             {
                 Csm.Isd isd = GetIsd(aImageSegmentIdx);
-                foreach (Csm.Plugin plugin in Csm.Plugin.GetList())
+                List<KeyValuePair<Csm.Plugin, string>> models = GetConstructibleModels(isd);
+                if (models.Count > 0)
                 {
-                    foreach (string modelName in plugin.ModelNames)
-                    {
-                        if (plugin.CanModelBeConstructedFromISD(modelName, isd))
-                        {
-                            return plugin.ConstructModelFromISD(modelName, isd).SensorType;
-                        }
-                    }
+                    return models[0].Key.ConstructModelFromISD(models[0].Value, isd).SensorType;
                 }
             }
             return ISDModelCnst.StrUpperUnknown();
@@ -115,11 +120,11 @@ namespace ESRI.SensorModel.CSM.Model
             aShadowMensurationCapable = false;
             aStereoscopicMensurationCapable = false;
             Csm.Isd isd = GetIsd(aImageSegment);
-            foreach (Csm.Plugin plugin in Csm.Plugin.GetList())
+            foreach (KeyValuePair<Csm.Plugin, string> constructible in GetConstructibleModels(isd))
             {
-                if (plugin.ModelNames.Contains(modelName) && plugin.CanModelBeConstructedFromISD(modelName, isd))
+                if (constructible.Value == modelName)
                 {
-                    Csm.RasterGM model = plugin.ConstructModelFromISD(modelName, isd);
+                    Csm.RasterGM model = constructible.Key.ConstructModelFromISD(modelName, isd);
                     aErrorPropagationCapable = model.HasCovariance;
                     aMonoscopicMensurationCapable = true;
                     aMultiscopicMensurationCapable = true;
