@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 
-
 namespace ESRI.SensorModel.CSM.ViewModel
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-
 namespace ESRI.SensorModel.CSM.ViewModel
 {
     /// <summary>
