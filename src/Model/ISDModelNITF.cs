@@ -171,7 +171,6 @@ namespace ESRI.SensorModel.CSM.Model
             m_segments[ISDModelCnst.StrKeyCSMNITFMetadataNITFFileHeader()] = new List<NITFMetadataModelStdDataSegment> { m_fileHeader };
 
             long position = Number(m_fileHeader, "HL");
-            List<NITFMetadataModelStdDataSegment> overflowDESs = new List<NITFMetadataModelStdDataSegment>();
             foreach (SegmentKind kind in GetSegmentKinds())
             {
                 List<NITFMetadataModelStdDataSegment> segments = new List<NITFMetadataModelStdDataSegment>();
