@@ -123,6 +123,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             if ((m_fieldSize = m_fieldValue.Length) > 0)
             {
                m_containsBinaryData = aContainsBinaryData;
+               m_isUnprocessedDataStream = true;
                m_maxFieldSize = m_fieldSize;
                string lTmpStr = (null != aRawDataStreamDesc) ? aRawDataStreamDesc.Trim() : "";
                if (lTmpStr.Length > 0)

@@ -227,8 +227,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                 // List.Remove drops only the first occurrence of a field added more than once.
                 m_dataFieldVMCollection.Remove(aDataFieldVM);
 
-                // Update list of data fields containing binary data
-                if (m_binaryDataFields.ContainsKey(strName))
+                // Update list of data fields containing binary data; the tag stays while another
+                // binary field holds it.
+                if (m_binaryDataFields.ContainsKey(strName) &&
+                    !m_dataFieldVMCollection.Exists(f => f.BinaryData && f.FieldTag == strName))
                 {
                     m_binaryDataFields.Remove(strName);
                 }

@@ -1122,8 +1122,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         if ((lBinaryDataCount = lBinaryFieldList.Count) > 0)
                                         {
                                             // A fresh binary map is made for each TRE that has
-                                            // binary fields. When a TRE has none, the variable is
-                                            // not reset, so it still holds the previous TRE's map.
+                                            // binary fields. It is reset after each TRE, so a TRE
+                                            // without any gets none.
                                             if ((lBinaryFieldsMap = new Dictionary<string, string>()) != null)
                                             {
                                                 string lKey = null;
@@ -1181,6 +1181,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                             lFieldValues = null;
                             lMaxAllowedFieldSizes = null;
                             lFieldDescriptionsList = null;
+                            lBinaryFieldsMap = null;
                             lTREModel = null;
 
                         }
@@ -1372,7 +1373,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         ISDViewModelCnst.STR_NITF_HEADER_DATA_EXTENSION_SEGMENT, //typically non-localized ("DATA EXTENSION SEGMENT") result of invoking method LocalizedValueIfNotNull on a const string
                                         ISDViewModelCnst.KEY_CSM_NITF_METADATA_DATA_EXTENSION_SEGMENT)) != null &&
                                         //standard data segment metadata
-                                        ProcessStdDataSegmentMetadataModels(lDataExtensionSegmentMetadataModel, lDataExtensionSegmentMetadata))
+                                        (lProcessStatus = ProcessStdDataSegmentMetadataModels(lDataExtensionSegmentMetadataModel, lDataExtensionSegmentMetadata)))
                                     {
                                         // The ID depends on the NITF version, so the subclass
                                         // supplies it.
@@ -1404,8 +1405,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                 lDESTREMetadataList = null;
 
                                 // A segment view model that failed its metadata step is cleaned,
-                                // and the loop stops because lProcessStatus is false only when an
-                                // earlier step returned false.
+                                // and the loop stops because that step set lProcessStatus to false.
                                 if (lDataExtensionSegmentMetadata != null)
                                 {
                                     lDataExtensionSegmentMetadata.Cleanup();
@@ -1533,7 +1533,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         ISDViewModelCnst.STR_NITF_HEADER_IMAGE_SEGMENT, //typically non-localized ("IMAGE SEGMENT") result of invoking method LocalizedValueIfNotNull on a const string
                                         ISDViewModelCnst.KEY_CSM_NITF_METADATA_IMAGE_SEGMENT)) != null &&
                                         //standard data segment metadata
-                                        ProcessStdDataSegmentMetadataModels(lImageSegmentMetadataModel, lImageSegmentMetadata))
+                                        (lProcessStatus = ProcessStdDataSegmentMetadataModels(lImageSegmentMetadataModel, lImageSegmentMetadata)))
                                     {
                                         //process image segment sensor model info
                                         try
@@ -2064,7 +2064,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         ISDViewModelCnst.STR_NITF_HEADER_TEXT_SEGMENT, //typically non-localized ("TEXT SEGMENT") result of invoking method LocalizedValueIfNotNull on a const string
                                         ISDViewModelCnst.KEY_CSM_NITF_METADATA_TEXT_SEGMENT)) != null &&
                                         //standard data segment metadata
-                                        ProcessStdDataSegmentMetadataModels(lTextSegmentMetadataModel, lTextSegmentMetadata))
+                                        (lProcessStatus = ProcessStdDataSegmentMetadataModels(lTextSegmentMetadataModel, lTextSegmentMetadata)))
                                     {
                                         lTextSegmentMetadata.DataSegmentID = GetTextSegmentID(i, lNITFISDModel);
                                         lTextSegmentMetadata.SegmentIndex = i;

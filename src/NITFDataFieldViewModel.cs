@@ -1,4 +1,5 @@
 using System;
+using System.Security;
 
 namespace ESRI.SensorModel.CSM.ViewModel
 {
@@ -192,11 +193,12 @@ namespace ESRI.SensorModel.CSM.ViewModel
                 if (m_xmlSerializationNodeBegin != null && m_xmlSerializationNodeBegin.Length > 0 &&
                     m_xmlSerializationNodeEnd != null && m_xmlSerializationNodeEnd.Length > 0)
                 {
+                    // Tag, name and value are escaped, so markup characters in them stay text.
                     String xmlFieldScratch = (m_xmlSerializationNodeBegin + " " +
                                               ISDViewModelCnst.STR_DISP_OUTPUT_FIELD +
-                                              m_fieldTag + "\" " +
+                                              SecurityElement.Escape(m_fieldTag) + "\" " +
                                               ISDViewModelCnst.STR_DISP_OUTPUT_NAME +
-                                              m_fieldName + "\" " +
+                                              SecurityElement.Escape(m_fieldName) + "\" " +
                                               ISDViewModelCnst.STR_DISP_OUTPUT_SIZE +
                                               m_fieldSize + "\" " +
                                               ISDViewModelCnst.STR_DISP_OUTPUT_TYPE +
@@ -206,7 +208,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                     // is not used; otherwise the value is placed between ">" and the end node.
                     if (m_fieldValue != null && m_fieldValue.Length > 0)
                     {
-                        xmlFieldScratch += ">" + m_fieldValue + m_xmlSerializationNodeEnd;
+                        xmlFieldScratch += ">" + SecurityElement.Escape(m_fieldValue) + m_xmlSerializationNodeEnd;
                     }
                     else
                     {

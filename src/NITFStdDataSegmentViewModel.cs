@@ -549,11 +549,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                     treVMCollection = null;
                                 }
                             }
-                            else
+                            else if (trevmsSize == ISDViewModelCnst.INT_ONE)
                             {
-                                // When both TRE lists are empty, trevms has no element, so this
-                                // index throws. The catch then turns that into a null result
-                                // rather than an empty list.
+                                // When both TRE lists are empty, the result is an empty list.
                                 iTREVMs.Add(trevms[ISDViewModelCnst.INT_ZERO]);
                             }
                         }

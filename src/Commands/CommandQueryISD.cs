@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace ESRI.SensorModel.CSM.ViewModel.Commands
@@ -32,6 +33,11 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
             }
         }
         private bool canExecute = true;
+
+        /// <summary>
+        /// How long one pattern may run against one tag or value before the search gives up.
+        /// </summary>
+        private static readonly TimeSpan MatchTimeout = TimeSpan.FromSeconds(1);
         
         private ICommand QueryISDCmd { get; set; }
         public ICommand QueryISDCommand
@@ -108,6 +114,11 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
                     }
                 }
             }
+            catch (Exception e) when (e is ArgumentException || e is RegexMatchTimeoutException)
+            {
+                // An invalid pattern, or one that runs past MatchTimeout, ends the search with the
+                // matches found so far.
+            }
             finally
             {
                 // The state is restored only if the search block turned it off, which keeps the
@@ -121,8 +132,9 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
             }
         }
         /// <summary>
-        /// Unlike Execute, this skips the previous-query check. The body runs on a thread-pool
-        /// thread, and any exception it throws is discarded by the empty catch.
+        /// Unlike Execute, this skips the previous-query check. The body is queued to the calling
+        /// thread, which owns the TreeView, and any exception it throws is discarded by the empty
+        /// catch.
         /// </summary>
         public async void ExecuteAsynk(object obj)
         {
@@ -163,7 +175,7 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
                 {
                     CSView.QueryISD.ChangeCanExecute(true);
                 }
-            });
+            }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
@@ -297,8 +309,8 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
             field.MatchText = expression;
             // Element 0 is the tag result and element 1 is the value result. The field counts as a
             // match if either is true.
-            bool[] Ismatch = new bool[]{ Regex.IsMatch(field.FieldTag, expression, RegexOptions.IgnoreCase),
-                Regex.IsMatch(field.FieldValue,expression,RegexOptions.IgnoreCase) };
+            bool[] Ismatch = new bool[]{ Regex.IsMatch(field.FieldTag, expression, RegexOptions.IgnoreCase, MatchTimeout),
+                Regex.IsMatch(field.FieldValue,expression,RegexOptions.IgnoreCase, MatchTimeout) };
 
             field.IsMatch = Ismatch;
 

@@ -33,6 +33,11 @@ namespace ViewModel.Tests
             Assert.Equal(27, oname.FieldSize);
             Assert.Equal("000000FFFFFF", TestData.Field(segments[2], "DLUT").FieldValue);
             Assert.Equal(new[] { "DLUT" }, segments[2].BinaryFields);
+            // A field added twice and removed once keeps its binary tag.
+            NITFDataFieldViewModel dlut = TestData.Field(segments[2], "DLUT");
+            segments[2].Add(dlut);
+            Assert.True(segments[2].Remove(dlut));
+            Assert.Equal(new[] { "DLUT" }, segments[2].BinaryFields);
             Assert.Equal("A NITF 2.0 image", TestData.Field(segments[1], "ITITLE").FieldValue.Trim());
             Assert.Equal("NITF 2.0 TRE DATA", TestData.TREs(segments[1].DataSegmentTREDataFieldViewModels).Single().TreRawDataStream);
         }

@@ -41,6 +41,7 @@ namespace ViewModel.Tests
             Assert.True(imageTREs[0].GenericTRE);
             Assert.Equal("IMAGE TRE DATA", imageTREs[0].TreRawDataStream);
             Assert.Equal("IMAGE TRE DATA", imageTREs[0].DataFieldViewModels.Single().FieldValue);
+            Assert.True(imageTREs[0].DataFieldViewModels.Single().IsUnprocessedDataStream);
             Assert.False(imageTREs[1].GenericTRE);
             Assert.Equal("0000.50", TestData.Field(imageTREs[1], "ERR_BIAS").FieldValue);
             Assert.Equal(93, imageTREs[1].NumberOfFields);
@@ -105,6 +106,13 @@ namespace ViewModel.Tests
             Assert.Equal("FHField", fhdr.Name.LocalName);
             Assert.Equal("NITF", fhdr.Value);
             Assert.Equal("", TestData.Field(TestData.Segments(isd)[1], "IM").XmlSerialization);
+
+            // Markup in a value stays text.
+            string markup = Path.Combine(Path.GetTempPath(), "markup.ntf");
+            string text = System.Text.Encoding.Latin1.GetString(File.ReadAllBytes(TestData.PathOf("nitf21.ntf")));
+            File.WriteAllBytes(markup, System.Text.Encoding.Latin1.GetBytes(text.Replace("Two images,", "Two <img> &")));
+            XElement ftitle = XElement.Parse(TestData.Field(TestData.Segments(TestData.Load(m_source, markup))[0], "FTITLE").XmlSerialization);
+            Assert.StartsWith("Two <img> & a graphic", ftitle.Value);
         }
 
         [Fact]
