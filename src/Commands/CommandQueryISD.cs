@@ -288,10 +288,11 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
         private void ProcessTRE(TREViewModel tre, ref string expression)
         {
             // The user text is treated as a regular expression, not a literal. An invalid pattern
-            // makes Regex.IsMatch throw ArgumentException. A TRE only gets its IsMatch flag set
-            // and is never added to Matches; only its fields can be added.
-            tre.IsMatch = Regex.IsMatch(tre.TreCERETAG, expression, RegexOptions.IgnoreCase) ||
-                Regex.IsMatch(tre.TreName, expression, RegexOptions.IgnoreCase);
+            // makes Regex.IsMatch throw ArgumentException, and one that runs past MatchTimeout
+            // throws RegexMatchTimeoutException. A TRE only gets its IsMatch flag set and is never
+            // added to Matches; only its fields can be added.
+            tre.IsMatch = Regex.IsMatch(tre.TreCERETAG, expression, RegexOptions.IgnoreCase, MatchTimeout) ||
+                Regex.IsMatch(tre.TreName, expression, RegexOptions.IgnoreCase, MatchTimeout);
             var fields = tre.DataFieldViewModels.OfType<NITFDataFieldViewModel>();
             foreach (var dfvm in fields)
                 ProcessDataField(dfvm, ref expression);
