@@ -127,7 +127,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             {
                 // An entry that is not an NITFMetadataModel also yields null rather than an
                 // exception.
-                if ((aNITFMetadataModel = aListISDMetadataModels[(int)aSegmentIndex] as NITFMetadataModel) != null)
+                if ((aNITFMetadataModel = aListISDMetadataModels[aSegmentIndex] as NITFMetadataModel) != null)
                 {
                     aStrDESTAG = aNITFMetadataModel.GetMetadataValue(ISDViewModelCnst.NITF20_DES_FIELD_DESTAG);
                 }
@@ -158,7 +158,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             if ((aListISDMetadataModels != null) && (aSegmentIndex >= 0 ) && (aListISDMetadataModels.Count > 0) &&
                 (aSegmentIndex < aListISDMetadataModels.Count))
             {
-                if ((aNITFMetadataModel = aListISDMetadataModels[(int)aSegmentIndex] as NITFMetadataModel) != null)
+                if ((aNITFMetadataModel = aListISDMetadataModels[aSegmentIndex] as NITFMetadataModel) != null)
                 {
                     aStrIID = aNITFMetadataModel.GetMetadataValue(ISDViewModelCnst.NITF20_IS_FIELD_IID);
                 }
@@ -383,7 +383,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                 // Every entry must be a standard data segment model with the
                                 // expected type code and the label header type; any other entry
                                 // counts as failure.
-                                if (aIsSuccessful = (((aNITFMetadataModelStdDataSegment = aListISDMetadataModels[(int)j] as NITFMetadataModelStdDataSegment) != null) &&
+                                if (aIsSuccessful = (((aNITFMetadataModelStdDataSegment = aListISDMetadataModels[j] as NITFMetadataModelStdDataSegment) != null) &&
                                     (aNITFMetadataModelStdDataSegment.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL) &&
                                     ((aNITFMetadataType = aNITFMetadataModelStdDataSegment.GetMetadataType()) != null) &&
                                     (aNITFMetadataType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_LABEL_SEGMENT) == 0)))
@@ -563,7 +563,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                             {
                                 // Entries must be standard data segment models of the symbol
                                 // header type, or the load fails.
-                                if (aIsSuccessful = (((aNITFMetadataModelStdDataSegment = aListISDMetadataModels[(int)j] as NITFMetadataModelStdDataSegment) != null) &&
+                                if (aIsSuccessful = (((aNITFMetadataModelStdDataSegment = aListISDMetadataModels[j] as NITFMetadataModelStdDataSegment) != null) &&
                                     (aNITFMetadataModelStdDataSegment.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL) &&
                                     ((aNITFMetadataType = aNITFMetadataModelStdDataSegment.GetMetadataType()) != null) &&
                                     (aNITFMetadataType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_SYMBOL_SEGMENT) == 0)))

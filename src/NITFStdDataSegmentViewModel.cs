@@ -85,7 +85,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             {
                 // Null or whitespace-only input leaves the previous ID in place. Non-empty input
                 // is stored trimmed, so "  ABC " becomes "ABC".
-                string segTemp = ((object)value) != null ? value.Trim() : ISDViewModelCnst.STR_EMPTY;
+                string segTemp = value != null ? value.Trim() : ISDViewModelCnst.STR_EMPTY;
                 if (segTemp.Length > ISDViewModelCnst.INT_ZERO)
                 {
                     this.m_dataSegmentID = segTemp;
@@ -300,7 +300,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                     for (int i = ISDViewModelCnst.INT_ZERO; i < this.m_dataFieldVMCollection.Count && resCheck != false; i++)
                     {
-                        resCheck = ((object)(ndfViewModel = this.m_dataFieldVMCollection[i] as NITFDataFieldViewModel)) != null;
+                        resCheck = (ndfViewModel = this.m_dataFieldVMCollection[i] as NITFDataFieldViewModel) != null;
 
                         if (resCheck == true)
                         {
@@ -421,7 +421,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             {
                 // Values other than the five known codes, such as lowercase variants or null, are
                 // ignored and the current value is kept. CompareTo here is culture-sensitive.
-                string segSecurityClassification = ((object)value) != null ? value.Trim() : ISDViewModelCnst.STR_EMPTY;
+                string segSecurityClassification = value != null ? value.Trim() : ISDViewModelCnst.STR_EMPTY;
                 if (segSecurityClassification.Length > ISDViewModelCnst.INT_ZERO)
                 {
                     if (segSecurityClassification.CompareTo(ISDViewModelCnst.NITF_SC_CONFIDENTIAL) == ISDViewModelCnst.INT_STRING_COMPARISON_EQUAL ||
