@@ -307,11 +307,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
          {
             if( (false == m_DataFieldViewModelCleaned) && m_isValid)
             {
-               String lStrVal = ISDViewModelCnst.STR_DISP_OUTPUT_FIELD + m_fieldTag + "\" "
+               return ISDViewModelCnst.STR_DISP_OUTPUT_FIELD + m_fieldTag + "\" "
                                 + ISDViewModelCnst.STR_DISP_OUTPUT_NAME + m_fieldName + "\" "
                                 + ISDViewModelCnst.STR_DISP_OUTPUT_SIZE + m_fieldSize + "\" "
                                 + ISDViewModelCnst.STR_DISP_OUTPUT_VALUE + ((m_fieldValue != null) && (m_fieldValue.Length > 0) ? m_fieldValue : ISDViewModelCnst.STR_DISP_EMPTY_STR) + "\"";
-               return lStrVal;
             }
             return "";
          }

@@ -78,8 +78,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             List<string> lBinarySubdataField = new List<string>();
             if ((false == m_DataFieldViewModelCollectionCleaned) && (null != m_binaryDataFields))
             {
-               Dictionary<string, string>.KeyCollection keyColl = m_binaryDataFields.Keys;
-               foreach (string s in keyColl)
+               foreach (string s in m_binaryDataFields.Keys)
                {
                   lBinarySubdataField.Add(s);
                }

@@ -1093,11 +1093,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                     {
                         for (int i = 0; i < lNumTRE && lSuccess != false; i++)
                         {
-                            ESRI.SensorModel.CSM.Model.NITFMetadataModelTRE lTREModelTemp = aTREMetadataModelsList[i];
-                            lTREModel = lTREModelTemp;
+                            lTREModel = aTREMetadataModelsList[i];
                             // An entry that is null or is not a TRE fails the whole batch. This
                             // differs from segments, where a wrong type is just skipped.
-                            if (lTREModelTemp != null && lTREModel.IsTRE() &&
+                            if (lTREModel != null && lTREModel.IsTRE() &&
                                 (lTREViewModel = new TREViewModel(
                                 lTREModel.IsGenericTRE(),
                                 lTREModel.GetTRECERETag(),
@@ -1344,13 +1343,11 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                             for (int i = 0; i < lNumDESs && lProcessStatus != false; i++)
                             {
-                                ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lDataExtensionSegmentTemp =
-                                lDataExtensionSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
-                                lDataExtensionSegmentMetadataModel = lDataExtensionSegmentTemp;
+                                lDataExtensionSegmentMetadataModel = lDataExtensionSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
                                 // Entries that are not standard data segments of the DES type are
                                 // skipped silently rather than failing. Only the TRE or metadata
                                 // steps can stop the loop.
-                                if (lDataExtensionSegmentTemp != null && lDataExtensionSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
+                                if (lDataExtensionSegmentMetadataModel != null && lDataExtensionSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
                                     (lDataExtensionSegmentType = lDataExtensionSegmentMetadataModel.GetMetadataType()) != null &&
                                     lDataExtensionSegmentType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_DATA_EXTENSION_SEGMENT) == 0)
                                 {
@@ -1499,10 +1496,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                             for (int i = 0; i < lNumSegments && lProcessStatus != false; i++)
                             {
-                                ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lImageSegmentTemp =
-                                lImageSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
-                                lImageSegmentMetadataModel = lImageSegmentTemp;
-                                if (lImageSegmentTemp != null && lImageSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
+                                lImageSegmentMetadataModel = lImageSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
+                                if (lImageSegmentMetadataModel != null && lImageSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
                                     (lImageSegmentType = lImageSegmentMetadataModel.GetMetadataType()) != null &&
                                     lImageSegmentType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_IMAGE_SEGMENT) == 0)
                                 {
@@ -1842,10 +1837,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                             for (int i = 0; i < lNumRESs && lProcessStatus != false; i++)
                             {
-                                ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lReservedExtensionSegmentTemp =
-                                lReservedExtensionSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
-                                lReservedExtensionSegmentMetadataModel = lReservedExtensionSegmentTemp;
-                                if (lReservedExtensionSegmentTemp != null && lReservedExtensionSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
+                                lReservedExtensionSegmentMetadataModel = lReservedExtensionSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
+                                if (lReservedExtensionSegmentMetadataModel != null && lReservedExtensionSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
                                     (lReservedExtensionSegmentType = lReservedExtensionSegmentMetadataModel.GetMetadataType()) != null &&
                                     lReservedExtensionSegmentType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_RESERVED_EXTENSION_SEGMENT) == 0)
                                 {
@@ -1935,11 +1928,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                             for (int i = 0; i < lNumRSs && lProcessStatus != false; i++)
                             {
-                                ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lReservedSegmentTemp =
-                                lReservedSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
-                                lReservedSegmentMetadataModel = lReservedSegmentTemp;
+                                lReservedSegmentMetadataModel = lReservedSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
                                 // Any entry of the wrong type or code fails the whole step.
-                                if (lReservedSegmentTemp != null && lReservedSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
+                                if (lReservedSegmentMetadataModel != null && lReservedSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
                                     (lReservedSegmentType = lReservedSegmentMetadataModel.GetMetadataType()) != null &&
                                     lReservedSegmentType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_RESERVED_SEGMENT) == 0)
                                 {
@@ -2030,10 +2021,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
                             
                             for (int i = 0; i < lNumTextSegments && lProcessStatus != false; i++)
                             {
-                                ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lTextSegmentTemp =
-                                lTextSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
-                                lTextSegmentMetadataModel = lTextSegmentTemp;
-                                if (lTextSegmentTemp != null && lTextSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
+                                lTextSegmentMetadataModel = lTextSegments[i] as ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment;
+                                if (lTextSegmentMetadataModel != null && lTextSegmentMetadataModel.GetMetadataTypeCode() == ISDViewModelCnst.CODE_STD_DATA_SEGMENT_NITF_METADATA_MODEL &&
                                     (lTextSegmentType = lTextSegmentMetadataModel.GetMetadataType()) != null &&
                                     lTextSegmentType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_TEXT_SEGMENT) == 0)
                                 {

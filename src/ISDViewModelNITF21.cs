@@ -362,16 +362,12 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                                     if (bProcessed)
                                     {
-                                        NITFStdDataSegmentViewModel segmentNITFStdDataSegmentVMTmp = new NITFStdDataSegmentViewModel(isdModelNITF.GetNITFVersionNumber(),
-                                                                                                                                     segmentStdNITFMetadataModelTREsVMs,
-                                                                                                                                     segmentOverflowNITFMetadataModelTREsVMs,
-                                                                                                                                     ISDViewModelCnst.STR_NITF_HEADER_GRAPHIC_SEGMENT,
-                                                                                                                                     ISDViewModelCnst.KEY_CSM_NITF_METADATA_GRAPHIC_SEGMENT);
-
-                                        if ((graphicSegmentVM = segmentNITFStdDataSegmentVMTmp) != null)
+                                        if ((graphicSegmentVM = new NITFStdDataSegmentViewModel(isdModelNITF.GetNITFVersionNumber(),
+                                                                                                segmentStdNITFMetadataModelTREsVMs,
+                                                                                                segmentOverflowNITFMetadataModelTREsVMs,
+                                                                                                ISDViewModelCnst.STR_NITF_HEADER_GRAPHIC_SEGMENT,
+                                                                                                ISDViewModelCnst.KEY_CSM_NITF_METADATA_GRAPHIC_SEGMENT)) != null)
                                         {
-                                            segmentNITFStdDataSegmentVMTmp = null;
-
                                             // The segment is added only when its standard fields
                                             // process; on failure it stays in graphicSegmentVM and
                                             // is cleaned after the loop body.

@@ -41,10 +41,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
                 // already added.
                 for (int i = 0; (i < aISDViewModelTFRDCollection.Count) && (isOK == true); i++)
                 {
-                    ISDViewModelTFRD curISDTFRD = aISDViewModelTFRDCollection[i];
-                    isdVM = curISDTFRD;
+                    isdVM = aISDViewModelTFRDCollection[i];
 
-                    if ((curISDTFRD != null) && ((isdType = isdVM.ISDType) != null))
+                    if ((isdVM != null) && ((isdType = isdVM.ISDType) != null))
                     {
                         isOK = isdType.CompareTo(m_isdType) == 0;
                     }

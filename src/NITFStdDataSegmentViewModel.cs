@@ -352,8 +352,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         {
                             if (this.m_DataSegmentTREs.Count > ISDViewModelCnst.INT_ONE)
                             {
-                                TREViewModelCollection treVMCollection = new TREViewModelCollection(this.m_DataSegmentTREs, ISDViewModelCnst.STR_NITF_TRE_GROUP);
-                                idfVMs.Add(treVMCollection);
+                                idfVMs.Add(new TREViewModelCollection(this.m_DataSegmentTREs, ISDViewModelCnst.STR_NITF_TRE_GROUP));
                             }
                             else if ((resCheck = this.m_DataSegmentTREs[ISDViewModelCnst.INT_ZERO] != null) == true)
                             {

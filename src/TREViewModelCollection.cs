@@ -86,10 +86,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                     for (int i = 0; (i < m_TREViewModels.Count) && (isOK == true); i++)
                     {
-                        TREViewModel treVM = m_TREViewModels[i];
-                        dfvm = treVM;
+                        dfvm = m_TREViewModels[i];
 
-                        if ((isOK = (treVM != null)) == true)
+                        if ((isOK = (dfvm != null)) == true)
                         {
                             subdataset.Add(dfvm);
                         }

@@ -236,7 +236,6 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
         /// </summary>
         private void ProcessTree(TreeView view, string expression)
         {
-            List<KeyValuePair<TreeViewItem, object>> tmpResult = new List<KeyValuePair<TreeViewItem, object>>();
             var collections = view.Items.OfType<ISDViewModelNITFCollection>();
             foreach (var col in collections)
                 ProcessNITF(col, ref expression);
