@@ -17,10 +17,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
         private bool m_NITFStdDataSegmentViewModelCleaned = false;
 
         /// <summary>
-        /// Stays -1 until the constructor accepts a version, so DisplayHeader adds no field label
-        /// for an unrecognised version.
+        /// Stays unknown until the constructor accepts a version, so DisplayHeader adds no field
+        /// label for an unrecognised version.
         /// </summary>
-        private int m_NITFVersion = -1;
+        private int m_NITFVersion = ISDViewModelCnst.NITF_VERSION_NUMBER_UNKNOWN;
         /// <summary>
         /// -1 means no index was assigned; DisplayHeader then shows only the collection header.
         /// </summary>
