@@ -115,11 +115,11 @@ namespace ESRI.SensorModel.CSM.ViewModel
             get {
                 List<ICsmPluginDataFieldViewModel> pluginMetadataVMsColl = new List<ICsmPluginDataFieldViewModel>();
 
-                List<string> senorModelNames = SensorModelNames;
+                List<string> sensorModelNames = SensorModelNames;
                 string libDir = LibraryDirectory;
                 string libName = LibraryName;
                 string manufacturer = Manufacturer;
-                string dataReleaseDate = PluginReleaseDate;
+                string releaseDate = PluginReleaseDate;
                 string category = SensorCategory;
                 string type = SensorType;
 
@@ -133,9 +133,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
                     && (libName.Length > 0)
                     && (manufacturer != null)
                     && (manufacturer.Length > 0)
-                    && (dataReleaseDate != null)
-                    && (dataReleaseDate.Length > 0)
-                    && (senorModelNames != null) && (senorModelNames.Count > 0))
+                    && (releaseDate != null)
+                    && (releaseDate.Length > 0)
+                    && (sensorModelNames != null) && (sensorModelNames.Count > 0))
                 {
                     pluginMetadataVMsColl.Clear();
 
@@ -147,8 +147,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_LIB_DIR, libDir));
                         pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_LIB_NAME, libName));
                         pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_MANUFACTURER, manufacturer));
-                        pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_PLUGIN_RELEASE_DATE, dataReleaseDate));
-                        pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModelSensorModels(senorModelNames));
+                        pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_PLUGIN_RELEASE_DATE, releaseDate));
+                        pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModelSensorModels(sensorModelNames));
                         pluginMetadataVMsColl.Add(new CsmPluginDataFieldViewModel(null, ISDViewModelCnst.STR_SENSOR_TYPE, type));
 
                         return pluginMetadataVMsColl;

@@ -42,16 +42,16 @@ namespace ESRI.SensorModel.CSM.ViewModel
           }
           if (aISDViewModelCollection != null)
           {
-            ImageSupportDataViewModel tfrdViewModel = null;
+            ImageSupportDataViewModel isdViewModel = null;
             string isdType = null;
 
             // All elements must have the same type as the collection.
             for (var i = 0; (i < aISDViewModelCollection.Count) && (status != false); i++)
             {
-              status = ((tfrdViewModel = aISDViewModelCollection[i]) != null) && ((isdType = tfrdViewModel.ISDType) != null) && (isdType.CompareTo(m_isdType) == 0);
+              status = ((isdViewModel = aISDViewModelCollection[i]) != null) && ((isdType = isdViewModel.ISDType) != null) && (isdType.CompareTo(m_isdType) == 0);
               if (status)
               {
-                m_isdList.Add(tfrdViewModel);
+                m_isdList.Add(isdViewModel);
               }
             }
           }

@@ -277,12 +277,12 @@ namespace ESRI.SensorModel.CSM.ViewModel
     {
       // Once disposed the count is 0, so the range check fails before the null model is
       // dereferenced.
-      int nbrone = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
+      int numOfImageSegments = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
       List<string> sensorModels = new List<string>();
-      List<string> models = new List<string>();
+      List<string> pluginDLLNames = new List<string>();
       // The first list receives the plugin DLL names and the second the sensor model names; only
       // the names are returned. Returns null for an index out of range or a failed lookup.
-      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= nbrone) || !m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, models, sensorModels)) ? null : sensorModels;
+      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= numOfImageSegments) || !m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, pluginDLLNames, sensorModels)) ? null : sensorModels;
     }
 
     /// <summary>
@@ -293,9 +293,9 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public string GetImageIdentifier(int aImageSegmentIdx)
     {
-      int nbrone = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
+      int numOfImageSegments = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
       // Returns null for an index out of range or after disposal.
-      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= nbrone)) ? null : m_ISDViewModel.GetImageIdentifier(aImageSegmentIdx);
+      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= numOfImageSegments)) ? null : m_ISDViewModel.GetImageIdentifier(aImageSegmentIdx);
     }
 
 
@@ -308,10 +308,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public int GetImageSegmentIndex(string aImageSegmentIdentifier)
     {
-      int nbrone = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
+      int numOfImageSegments = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
       string aImageSegmentIDTmp = (aImageSegmentIdentifier != null) ? aImageSegmentIdentifier.Trim() : "";
 
-      if ((aImageSegmentIDTmp.Length > 0) && (nbrone > 0))
+      if ((aImageSegmentIDTmp.Length > 0) && (numOfImageSegments > 0))
       {
         string currentISDIdentifier = null;
         const string strOf = " of ";
@@ -333,7 +333,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
               // the exact-match fallback.
               var idx = int.Parse(aImageSegmentIDTmp.Substring(index1, index2));
 
-              if ((idx >= 0) && (idx < nbrone) && ((currentISDIdentifier = m_ISDViewModel.GetImageIdentifier(idx)) != null) && ((currentISDIdentifier = currentISDIdentifier.Trim()).Length > 0) && (aImageSegmentIDTmp.Length > currentISDIdentifier.Length) && aImageSegmentIDTmp.StartsWith(currentISDIdentifier))
+              if ((idx >= 0) && (idx < numOfImageSegments) && ((currentISDIdentifier = m_ISDViewModel.GetImageIdentifier(idx)) != null) && ((currentISDIdentifier = currentISDIdentifier.Trim()).Length > 0) && (aImageSegmentIDTmp.Length > currentISDIdentifier.Length) && aImageSegmentIDTmp.StartsWith(currentISDIdentifier))
               {
                 return idx;
               }
@@ -347,7 +347,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
         // Fallback: exact, untrimmed match against each segment's identifier. The length test only
         // skips the compare sooner.
         var l = aImageSegmentIdentifier.Length;
-        for (var i = 0; i < nbrone; i++)
+        for (var i = 0; i < numOfImageSegments; i++)
         {
           if ((currentISDIdentifier = m_ISDViewModel.GetImageIdentifier(i)) != null && (l == currentISDIdentifier.Length) && (currentISDIdentifier.CompareTo(aImageSegmentIdentifier) == 0))
           {
@@ -369,10 +369,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public bool GetImageSegmentInformation(int aImageSegmentIdx, out List<string> aAvailSensorModels, out List<string> aPluginDLLNames, out string aImageFileName, out string aImageIdentifier)
     {
-      int nbrone = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
+      int numOfImageSegments = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
       // The new-list null checks always pass; they only create the out lists inside the condition.
       // The DLL-name list is filled before the model-name list.
-      if ((aAvailSensorModels = new List<string>()) != null && (aPluginDLLNames = new List<string>()) != null && (nbrone > 0) && (aImageSegmentIdx >= 0) && (aImageSegmentIdx < nbrone) && m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, aPluginDLLNames, aAvailSensorModels))
+      if ((aAvailSensorModels = new List<string>()) != null && (aPluginDLLNames = new List<string>()) != null && (numOfImageSegments > 0) && (aImageSegmentIdx >= 0) && (aImageSegmentIdx < numOfImageSegments) && m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, aPluginDLLNames, aAvailSensorModels))
       {
         aImageFileName = m_ISDViewModel.ISDFileName;
         aImageIdentifier = m_ISDViewModel.GetImageIdentifier(aImageSegmentIdx);
@@ -437,11 +437,11 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public List<string> GetSensorModelDLLNames(int aImageSegmentIdx)
     {
-      int nbrone = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
-      var models = new List<string>();
-      var names = new List<string>();
+      int numOfImageSegments = (m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0;
+      var pluginDLLNames = new List<string>();
+      var sensorModels = new List<string>();
       // The same lookup as GetAvailableSensorModels, but this returns the DLL-name list instead.
-      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= nbrone) || !m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, models, names)) ? null : models;
+      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= numOfImageSegments) || !m_ISDViewModel.GetSensorModelsOfImageSegment(aImageSegmentIdx, pluginDLLNames, sensorModels)) ? null : pluginDLLNames;
     }
 
     /// <summary>
@@ -451,10 +451,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
     /// </summary>
     public string GetSensorType(int aImageSegmentIdx)
     {
-      int nbrone = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
+      int numOfImageSegments = ((m_ISDViewModel != null) ? m_ISDViewModel.NumberOfImageSegments : 0);
 
       // Out of range or disposed gives the unknown-type string, never null.
-      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= nbrone) || (m_ISDViewModel == null)) ? ISDViewModelCnst.STR_UPPER_UNKNOWN : m_ISDViewModel.GetSensorType(aImageSegmentIdx);
+      return ((aImageSegmentIdx < 0) || (aImageSegmentIdx >= numOfImageSegments) || (m_ISDViewModel == null)) ? ISDViewModelCnst.STR_UPPER_UNKNOWN : m_ISDViewModel.GetSensorType(aImageSegmentIdx);
     }
 
     /// <summary>
@@ -564,13 +564,13 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
     internal static readonly string NITF21_DES_FIELD_DESID = "DESID";
 
-    internal static readonly string NITF21_DES_FIELD_DECLAS = "DESCLAS";
+    internal static readonly string NITF21_DES_FIELD_DESCLAS = "DESCLAS";
 
     internal static readonly string NITF21_GS_FIELD_SID = "SID";
 
     internal static readonly string NITF21_IS_FIELD_IID1 = "IID1";
 
-    internal static readonly string NITF21_IS_FIELD_RECLAS = "RECLAS";
+    internal static readonly string NITF_RES_FIELD_RECLAS = "RECLAS";
 
     internal static readonly string NITF_FILE_HEADER_FIELD_FSCLAS = "FSCLAS";
 

@@ -22,10 +22,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
         /// <summary>
         /// explicitly typed constructor.
         /// </summary>
-        /// <param name="aFqISDFielName">fully qualified input ISD file name/path.</param>
+        /// <param name="aFqISDFileName">fully qualified input ISD file name/path.</param>
         /// <exception cref="System.ArgumentException">ERROR: Input Image Support Data (ISD) file is not a NITF-formatted image file.</exception>
-        protected ISDViewModelNITF(string aFqISDFielName)
-            : base(aFqISDFielName)
+        protected ISDViewModelNITF(string aFqISDFileName)
+            : base(aFqISDFileName)
         {
             // The base constructor has already set the file name and the detected ISD type. Only
             // the NITF raster format is accepted here.
@@ -665,7 +665,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         int lPostEllipsisIndex = 0;
                         int lOutputTagCharsLen = 0;
                         string lBaseOutputTag = null;
-                        string lPostEllispsisTag = null;
+                        string lPostEllipsisTag = null;
 
                         for (int i = 0; i < lOutputFieldValuesCount && lSuccess != false; i++)
                         {
@@ -726,10 +726,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         // Keeps everything up to and including the last non-index
                                         // character. For "AGREE..1002" this gives "AGREE..", which
                                         // is then looked up as a known field tag.
-                                        lPostEllispsisTag = aOrderedOutputFieldTags[i].Substring(0, lPostEllipsisIndex + 1);
-                                        if (lTagsMap.ContainsKey(lPostEllispsisTag))
+                                        lPostEllipsisTag = aOrderedOutputFieldTags[i].Substring(0, lPostEllipsisIndex + 1);
+                                        if (lTagsMap.ContainsKey(lPostEllipsisTag))
                                         {
-                                            lOutputTag = lPostEllispsisTag; //this case covers AGREE..1002=01PUAIEYDMA case
+                                            lOutputTag = lPostEllipsisTag; //this case covers AGREE..1002=01PUAIEYDMA case
                                         }
                                     }
                                     //repetition indicator processing 
@@ -746,10 +746,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                             // above, not from the full tag. It is trimmed so that
                                             // a leading space does not stop the lookup from
                                             // matching.
-                                            lPostEllispsisTag = lPostEllispsisTag.Substring(lParenIndex + 1).Trim();
-                                            if (lTagsMap.ContainsKey(lPostEllispsisTag))
+                                            lPostEllipsisTag = lPostEllipsisTag.Substring(lParenIndex + 1).Trim();
+                                            if (lTagsMap.ContainsKey(lPostEllipsisTag))
                                             {
-                                                lOutputTag = lPostEllispsisTag;  //this case covers the DAG:#####..TRE#=BANDS... example
+                                                lOutputTag = lPostEllipsisTag;  //this case covers the DAG:#####..TRE#=BANDS... example
                                             }
                                         }
                                     }
@@ -1476,23 +1476,23 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         {
                             //IS segment section
                             bool lProcessStatus = true;
-                            bool lConformHeaders = true;
+                            bool lDLLNamePerModel = true;
                             int lNumSegments = lImageSegments.Count;
                             int lNumSensorModels = 0;
                             // Zero image segments counts as success.
                             if (lNumSegments == 0) { return true; }
-                            string lLocalizedLabel = null;
-                            string lSensorModelDetails = null;
+                            string lContainerDLLName = null;
+                            string lSensorModelName = null;
                             List<ESRI.SensorModel.CSM.Model.NITFMetadataModelTRE> lISTREMetadataList = null;
                             List<SensorModelInfoViewModel> lSensorModelInfoViewModels = null;
                             ESRI.SensorModel.CSM.Model.NITFMetadataModelStdDataSegment lImageSegmentMetadataModel = null;
                             string lImageSegmentType = null;
                             // These two lists are reused for every segment and cleared after each
                             // one.
-                            List<string> lImageSegmentModelTypes = new List<string>();
-                            List<string> lImageSegmentSupportDataTypes = new List<string>();
-                            lImageSegmentModelTypes.Clear();
-                            lImageSegmentSupportDataTypes.Clear();
+                            List<string> lPluginDLLNames = new List<string>();
+                            List<string> lSensorModelNames = new List<string>();
+                            lPluginDLLNames.Clear();
+                            lSensorModelNames.Clear();
 
                             for (int i = 0; i < lNumSegments && lProcessStatus != false; i++)
                             {
@@ -1536,26 +1536,26 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                             // Sensor model information is optional. Any exception
                                             // or false result here leaves SensorModelInfo unset
                                             // without failing the segment.
-                                            if (m_ISDModel.GetSensorModelsOfImageSegment(i, lImageSegmentModelTypes, lImageSegmentSupportDataTypes) && lImageSegmentSupportDataTypes != null)
+                                            if (m_ISDModel.GetSensorModelsOfImageSegment(i, lPluginDLLNames, lSensorModelNames) && lSensorModelNames != null)
                                             {
-                                                if ((lNumSensorModels = lImageSegmentSupportDataTypes.Count) > 0 && (lSensorModelInfoViewModels = new List<SensorModelInfoViewModel>()) != null)
+                                                if ((lNumSensorModels = lSensorModelNames.Count) > 0 && (lSensorModelInfoViewModels = new List<SensorModelInfoViewModel>()) != null)
                                                 {
-                                                    // Labels are used only when there is one model type
-                                                    // for each support data type. Otherwise every entry
-                                                    // gets a null label.
-                                                    lConformHeaders = (lImageSegmentModelTypes != null && lImageSegmentModelTypes.Count == lNumSensorModels);
+                                                    // DLL names are used only when there is one for each
+                                                    // sensor model name. Otherwise every entry gets a
+                                                    // null DLL name.
+                                                    lDLLNamePerModel = (lPluginDLLNames != null && lPluginDLLNames.Count == lNumSensorModels);
                                                     lSensorModelInfoViewModels.Clear();
                                                     for (int j = 0; j < lNumSensorModels; j++)
                                                     {
-                                                        lLocalizedLabel = (lConformHeaders) ? lImageSegmentModelTypes[j] : null;
-                                                        lSensorModelDetails = lImageSegmentSupportDataTypes[j];
-                                                        // Empty support data entries are skipped, so the
-                                                        // info list can be shorter than lNumSensorModels.
-                                                        if (lSensorModelDetails != null && lSensorModelDetails.Length > 0)
+                                                        lContainerDLLName = (lDLLNamePerModel) ? lPluginDLLNames[j] : null;
+                                                        lSensorModelName = lSensorModelNames[j];
+                                                        // Empty sensor model names are skipped, so the info
+                                                        // list can be shorter than lNumSensorModels.
+                                                        if (lSensorModelName != null && lSensorModelName.Length > 0)
                                                         {
                                                             lSensorModelInfoViewModels.Add(new SensorModelInfoViewModel(
-                                                            lLocalizedLabel,
-                                                            lSensorModelDetails));
+                                                            lContainerDLLName,
+                                                            lSensorModelName));
                                                         }
                                                     }
 
@@ -1568,8 +1568,8 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         lSensorModelInfoViewModels = null;
                                         // Cleared even on the exception path, so the next segment
                                         // does not inherit these entries.
-                                        lImageSegmentModelTypes.Clear();
-                                        lImageSegmentSupportDataTypes.Clear();
+                                        lPluginDLLNames.Clear();
+                                        lSensorModelNames.Clear();
 
                                         lImageSegmentMetadata.DataSegmentID = GetImageSegmentID(i, lNITFISDModel);
                                         lImageSegmentMetadata.SegmentIndex = i;
@@ -1855,7 +1855,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                         lReservedExtensionSegmentMetadata.DataSegmentID = GetRESSegmentID(i, lNITFISDModel);
                                         lReservedExtensionSegmentMetadata.SegmentIndex = i;
                                         // The classification is read with the RECLAS field key.
-                                        lReservedExtensionSegmentMetadata.SecurityClassification = GetDataSegmentField(i, lNITFISDModel, ISDViewModelCnst.KEY_CSM_NITF_METADATA_RESERVED_EXTENSION_SEGMENT, ISDViewModelCnst.NITF21_IS_FIELD_RECLAS);
+                                        lReservedExtensionSegmentMetadata.SecurityClassification = GetDataSegmentField(i, lNITFISDModel, ISDViewModelCnst.KEY_CSM_NITF_METADATA_RESERVED_EXTENSION_SEGMENT, ISDViewModelCnst.NITF_RES_FIELD_RECLAS);
                                         m_RESsMetadata.Add(lReservedExtensionSegmentMetadata); //standard image support data model, both TRE and generic vverion of standard data segment metadata
 
                                         lReservedExtensionSegmentMetadata = null;

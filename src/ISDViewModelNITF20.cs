@@ -173,18 +173,18 @@ namespace ESRI.SensorModel.CSM.ViewModel
         /// </summary>
         protected override string GetVersionSpecificID(int aSegmentIndex, ISDModelNITF aISDModelNITF, string aDataSegmentType)
         {
-            int aInclusiveFlag = -1;
+            int aSegmentKind = -1;
             string aStrDataSegmentType = aDataSegmentType != null ? aDataSegmentType.Trim() : "";
             List<ISDMetadataModel> aListISDMetadataModels = null;
             if (aStrDataSegmentType.CompareTo(ISDViewModelCnst.KEY_CSM_NITF_METADATA_LABEL_SEGMENT) == 0)
             {
                 // 0 selects the label identifier field and 1 the symbol identifier field; -1 means
                 // the type is not one of the two.
-                aInclusiveFlag = 0;
+                aSegmentKind = 0;
             }
             else if (aStrDataSegmentType.CompareTo(ISDViewModelCnst.KEY_CSM_NITF_METADATA_SYMBOL_SEGMENT) == 0)
             {
-                aInclusiveFlag = 1; 
+                aSegmentKind = 1; 
             }
 
             NITFMetadataModel aNITFMetadataModel = null;
@@ -192,7 +192,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
             string aStrVersionSpecificID = null;
             if (aISDModelNITF != null)
             {
-                if ((aInclusiveFlag == 0) || (aInclusiveFlag == 1))
+                if ((aSegmentKind == 0) || (aSegmentKind == 1))
                 {
                     // The trimmed type string is used as the lookup key, so it must equal the
                     // model's own segment key exactly.
@@ -201,7 +201,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                         if ((aSegmentIndex >= 0) && (aListISDMetadataModels.Count > 0) && (aSegmentIndex < aListISDMetadataModels.Count) &&
                             ((aNITFMetadataModel = aListISDMetadataModels[aSegmentIndex] as NITFMetadataModel) != null))
                         {
-                            aStrVersionSpecificID = aNITFMetadataModel.GetMetadataValue((aInclusiveFlag == 0) ?
+                            aStrVersionSpecificID = aNITFMetadataModel.GetMetadataValue((aSegmentKind == 0) ?
                                 ISDViewModelCnst.NITF20_LS_FIELD_LID :
                                 ISDViewModelCnst.NITF20_SS_FIELD_SID);
                         }

@@ -112,7 +112,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
         {
             // For this version the DES field key used for security classification is the DESCLAS
             // field.
-            return ISDViewModelCnst.NITF21_DES_FIELD_DECLAS;
+            return ISDViewModelCnst.NITF21_DES_FIELD_DESCLAS;
         }
 
         // Returns the NITF Version 2.1 Image Segment ID (Image Segment ID/Identifier 1).

@@ -75,18 +75,18 @@ namespace ESRI.SensorModel.CSM.ViewModel
       /// The constructor to be used when an ImageSupportDataViewModel object will be instantiated using a client
       /// provided Image Support Data (ISD) file.
       /// </summary>
-      /// <param name="aFqISDFielName">
+      /// <param name="aFqISDFileName">
       /// A valid fully qualified Image Support Data (ISD) file name.
       /// </param>
       /// <exception cref="System.ArgumentException">
       /// Thrown when an invalid input parameter has been provided.
       /// </exception>
-      protected ImageSupportDataViewModel(string aFqISDFielName)
+      protected ImageSupportDataViewModel(string aFqISDFileName)
       {
          // The name is trimmed and must be non-blank, and the factory must report a non-empty ISD
          // type, otherwise ArgumentException is thrown. The model stays null and m_isValid false
          // here; derived classes set them.
-         string lFqISDFileName = ( null != aFqISDFielName ? aFqISDFielName.Trim() : "");
+         string lFqISDFileName = ( null != aFqISDFileName ? aFqISDFileName.Trim() : "");
          string lISDType;
          if(lFqISDFileName.Length > 0 && (lISDType = ISDModelFactory.IsSupportedISDFile(lFqISDFileName)) != null && lISDType.Length > 0)
          {

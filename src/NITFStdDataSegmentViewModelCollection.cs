@@ -35,10 +35,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                     }
                     resCheck = this.m_type != null && this.m_type.Length > ISDViewModelCnst.INT_ZERO;
 
-                    string dataGroupI = null;
+                    string dataGroupID = null;
                     for (int dataSegIndex = ISDViewModelCnst.INT_ZERO; dataSegIndex < aNITFStdDataSegmentVMs.Count && resCheck != false; dataSegIndex++)
                     {
-                        resCheck = aNITFStdDataSegmentVMs[dataSegIndex] != null && (dataGroupI = aNITFStdDataSegmentVMs[dataSegIndex].Type) != null ? this.m_type.CompareTo(dataGroupI) == ISDViewModelCnst.INT_STRING_COMPARISON_EQUAL : false;
+                        resCheck = aNITFStdDataSegmentVMs[dataSegIndex] != null && (dataGroupID = aNITFStdDataSegmentVMs[dataSegIndex].Type) != null ? this.m_type.CompareTo(dataGroupID) == ISDViewModelCnst.INT_STRING_COMPARISON_EQUAL : false;
                         if (resCheck == true)
                         {
                             this.m_nitfStdDataSegmentViewModels.Add(aNITFStdDataSegmentVMs[dataSegIndex]);

@@ -50,10 +50,10 @@ namespace ESRI.SensorModel.CSM.ViewModel
                 this.m_treRegistrationGroup = regGroup;
             }
 
-            string secCalssificaiton = aTRESecurityClassification != null ? aTRESecurityClassification.Trim() : ISDViewModelCnst.STR_EMPTY;
-            if (secCalssificaiton.Length > ISDViewModelCnst.INT_ZERO)
+            string secClassification = aTRESecurityClassification != null ? aTRESecurityClassification.Trim() : ISDViewModelCnst.STR_EMPTY;
+            if (secClassification.Length > ISDViewModelCnst.INT_ZERO)
             {
-                this.m_treSecurityClassification = secCalssificaiton;
+                this.m_treSecurityClassification = secClassification;
             }
 
             string treTypeTemp = aTREType != null ? aTREType.Trim() : ISDViewModelCnst.STR_EMPTY;
