@@ -1008,7 +1008,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
 
                 // The model fills all the maps by reference. The data type it reports must again
                 // equal the view model header.
-                if (aNITFMetadataModelStdDS.GetMatadata(ref lEditabilityMap, ref lActualFieldSizes, ref lMaxAllowedFieldSizes,
+                if (aNITFMetadataModelStdDS.GetMetadata(ref lEditabilityMap, ref lActualFieldSizes, ref lMaxAllowedFieldSizes,
                  ref lFieldTypes, ref lFieldValues, ref lFieldDescriptions, ref lFieldNames, ref lFieldTags,
                  ref lOutputOrderedFieldTags, ref lInputDataType) &&
                     lInputDataType != null && lInputDataType.CompareTo(lDataSegmentHeader) == 0)
@@ -1143,7 +1143,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                                 if (!lTREModel.IsGenericTRE())
                                 {
                                     lSuccess =
-                                        lTREModel.GetMatadata(ref lEditabilityMap, ref lActualFieldSizes, ref lMaxAllowedFieldSizes,
+                                        lTREModel.GetMetadata(ref lEditabilityMap, ref lActualFieldSizes, ref lMaxAllowedFieldSizes,
                                         ref lFieldTypes, ref lFieldValues, ref lFieldDescriptionsList, ref lFieldNames, ref lFieldTags, ref lOutputOrderedFieldTags, ref lInputDataType)
                                         && lInputDataType != null
                                         && lInputDataType.CompareTo(ISDViewModelCnst.STR_NITF_HEADER_TAGGED_RECORD_EXTENSION) == 0
@@ -1168,7 +1168,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
                             {
                                 lSuccess = false;
                             }
-                            // The per-TRE ref outputs are reset, so the next GetMatadata call
+                            // The per-TRE ref outputs are reset, so the next GetMetadata call
                             // starts from nulls.
                             lActualFieldSizes = null;
                             lInputDataType = null;

@@ -96,7 +96,7 @@ namespace ESRI.SensorModel.CSM.Model
         /// order). A repeated field's output tag is its tag with the 1-based repetition in
         /// brackets, e.g. LISH[2] or LUTD[1,2]. No field is editable and there are no descriptions.
         /// </summary>
-        public bool GetMatadata(ref Dictionary<string, bool> aEditability,
+        public bool GetMetadata(ref Dictionary<string, bool> aEditability,
                                 ref Dictionary<string, int> aActualSizes,
                                 ref Dictionary<string, int> aMaxSizes,
                                 ref Dictionary<string, string> aTypes,
