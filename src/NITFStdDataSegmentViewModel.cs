@@ -569,7 +569,7 @@ namespace ESRI.SensorModel.CSM.ViewModel
         }
         public string Type
         {
-            get { return (base.DataGroupID != null) ? base.DataGroupID : null; }
+            get { return base.DataGroupID; }
             private set { }
         }
 

@@ -56,12 +56,11 @@ namespace ESRI.SensorModel.CSM.ViewModel.Commands
             if (CSView.Matches == null || CSView.Matches.Count == 0)
                 return;
 
-            // Only a boxed int is accepted. A string such as "1" is rejected here, even though
-            // int.Parse below would read it.
+            // Only a boxed int is accepted. A string such as "1" is rejected here.
             if (!(obj is int))
                 return;
 
-            int step = int.Parse(obj.ToString());
+            int step = (int)obj;
             // For example, position 2 with a step of -1 gives a target of 1.
             int next = CSView.CurrentPosition + step;
 
